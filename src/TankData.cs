@@ -1,0 +1,27 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "Base Tank Data", menuName = "Configuration/Units/Base Tank Data")]
+public partial class TankData : ScriptableObject, IUniquelyIdentified, INamed, IOverridable, RankData.IUnlockable, IThumbnail, IItemData<TankData, TankData.Item>
+{
+    #region INTERNAL STRUCTS
+
+    /// <summary>
+    /// Simple camera zoom constraints.
+    /// </summary>
+    [System.Serializable]
+    public partial struct CamDistance
+    {
+        /// <summary>
+        /// Read-only accessors, so code can read the zoom limits but not change them. Vector3 is a
+        /// value type, so PosOffset hands back a copy and editing it leaves the stored offset
+        /// unchanged.
+        /// </summary>
+        public float MinDistance { get { return _minDistance; } }
+        public float MaxDistance { get { return _maxDistance; } }
+        public float MinYDistance { get { return _minYDistance; } }
+        public float MaxYDistance { get { return _maxYDistance; } }
+        public Vector3 PosOffset { get { return _posOffset; } }
+    }
+
+    #endregion
+}
