@@ -60,11 +60,11 @@ public partial class Interpolate
 		// With loop set, the sequence never ends, so callers must stop enumerating themselves.
 		while(loop || s < end)
 		{
-			int p0 = (s == 0) ? s : s - 1;
-			int p1 = s;
-
 			// Wraps back to the first node after passing the last.
 			if(loop && s > end) s = 0;
+
+			int p0 = (s == 0) ? s : s - 1;
+			int p1 = s;
 
 			int p2 = (s != end) ? s + 1 : ((loop) ? 0 : s);
 			int p3 = (p2 != end) ? p2 + 1 : ((loop) ? 0 : p2);

@@ -27,8 +27,8 @@ public partial class Interpolate {
         // Setting maxStep to 0 ends the sequence before this first point is returned.
         yield return lastNode;
         
-        //Iterate every node
-        for (var n = 0; n < nodes.Count - 1; n++)
+        //Iterate every node; each pass reads nodes n to n + 2
+        for (var n = 0; n < nodes.Count - 2; n++)
             for (var i = 0; i < steps; i++)
             {
                 var easing = 1;

@@ -69,9 +69,20 @@ public class RaycastTranslate
 	
 	private void TranslatingRoutine (TouchDrag touchDrag, Snapshot.SnapshotTankController tank, float deltaTime)
 	{
+		InstantTranslate(touchDrag.Fingers[0].LastPosition, tank);
 	}
 
+	/// <summary>
+	/// Moves the tank to where the ray through the tap meets the ground the tank stands on.
+	/// </summary>
 	public void InstantTranslate (Vector2 tapPosition, Snapshot.SnapshotTankController tank)
 	{
+		Ray ray = Camera.main.ScreenPointToRay(tapPosition);
+		Plane ground = new Plane(Vector3.up, tank.transform.position);
+
+		if (ground.Raycast(ray, out float distance))
+		{
+			tank.transform.position = ray.GetPoint(distance);
+		}
 	}
 }

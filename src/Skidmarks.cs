@@ -9,6 +9,13 @@ public partial class Skidmarks : MonoBehaviour
      */
     private partial struct markSection
     {
+        public float lifeTime;
+        public Vector3 pos;
+        public Vector3 poslA;
+        public Vector3 posrA;
+        public Vector3 poslB;
+        public Vector3 posrB;
+
         /**
          *	Section constructor that sets its starting time and resets its positions.
          */

@@ -32,7 +32,7 @@ namespace Gesture
             }
 
             _newest = 0;
-            _oldest = size - 1;
+            _oldest = 1 % size;
             _size = size;
 
             _initialFingerPosition = initial.Position;

@@ -10,8 +10,6 @@ using AssetSystem;
 
 using Framework;
 
-using TankData;
-
 namespace Snapshot
 {
 	/// <summary>
@@ -183,6 +181,14 @@ namespace Snapshot
 			return instantiatedTankVisual.GetComponent<TankBody>();
 		}
 
+		/// <summary>
+		/// The scale the tank spawns at on an AR plane, where the scene is the real world.
+		/// </summary>
+		public static float GetInitialTankScale ()
+		{
+			return 0.1f;
+		}
+
 		public void Exit ()
 		{
 			App.GotoMenus(App.MenusScreen.Garage, false);
@@ -196,7 +202,7 @@ namespace Snapshot
 
 			// Tracking is stopped before the joystick object is deactivated, so an ongoing drag
 			// ends first.
-			_joystick.GetComponentInChildren<VirtualJoystick> ().StopTracking ();
+			_joystick.GetComponentInChildren<VirtualJoystick> (true).StopTracking ();
 			_joystick.SetActive (false);
 		}
 

@@ -1,8 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-using NORMETO.Framework;
-
 using AppAdvisory.SharingSystem;
 
 namespace Snapshot

@@ -18,7 +18,7 @@ namespace BRIBEVEL.Modules.NotificationsModule
 
         private string m_userId;
 
-        private const string m_url = "https://push-api.analytics.example/";
+        private static string m_url { get { return NotificationsData.Data.PushServerUrl; } }
 
         public PushNotifications()
         {
