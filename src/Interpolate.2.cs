@@ -24,9 +24,9 @@ public partial class Interpolate
 		int end = nodes.Count - 1;
 
 		int s = 0;
-		// Runs once per node, including the last. Each pass yields steps + 1 points, so 3 nodes
-		// with steps 2 give 1 + 3 × 3 = 10 points.
-		while(s <= end)
+		// Runs once per segment between two nodes. Each pass yields steps + 1 points, so 3 nodes
+		// with steps 2 give 1 + 2 × 3 = 7 points.
+		while(s < end)
 		{
 			// At the ends, indices are clamped to repeat the first or last node.
 			int p0 = (s == 0) ? s : s - 1;

@@ -21,7 +21,7 @@ public class InterpolateTests
 			Interpolate.CatmullRom(Nodes, Same, false, 2),
 			Interpolate.CatmullRom(Nodes, 2, Same, false),
 			Interpolate.PathPoints(Nodes, false, 2, Same),
-			Interpolate.CatmullTargets(Nodes, 2, Same, null).Take(7),
+			Interpolate.CatmullTargets(Nodes, 2, Same, null),
 		})
 		{
 			List<Vector3> points = curve.ToList();

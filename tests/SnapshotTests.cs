@@ -118,12 +118,25 @@ public class SnapshotStageTests
 	public void NothingSpawnsWithNoTankEquippedAndExitGoesToTheGarage()
 	{
 		var stage = new Stage(equipTank: false);
-		Scene.Capture(() => Scene.Frames(3));
+		Assert.DoesNotContain("Exception", Scene.Capture(() => Scene.Frames(3)));
 
 		Assert.Null(stage.Tank);
 		Assert.True(stage.Garage.gameObject.activeSelf);
 		stage.ScreenManager.ShowScreen(stage.SnapshotScreen);
 		stage.Controller.Exit();
+		Assert.True(stage.Garage.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void AFailedDownloadSpawnsNothingAndKeepsTheUiHidden()
+	{
+		var stage = new Stage();
+		App.UserProfile.EquippedTank.PrefabVisual = new AssetId<GameObject>("Tanks/Missing");
+		string log = Scene.Capture(() => Scene.Frames(3));
+
+		Assert.Contains("Tanks/Missing", log);
+		Assert.Null(stage.Tank);
+		Assert.False(stage.Ui.activeSelf);
 		Assert.True(stage.Garage.gameObject.activeSelf);
 	}
 
@@ -248,5 +261,25 @@ public class SnapshotStageTests
 		string log = Scene.Capture(() => UnityARAnchorManager.AddPlane(new Vector3(5, 0, 5)));
 		Assert.Same(arTank, stage.Tank);
 		Assert.Equal("", log);
+	}
+
+	[Fact]
+	public void APlaneFoundBeforeTheTankLoadsGetsTheTankOnceLoaded()
+	{
+		var stage = new Stage();
+		int spawns = 0;
+		stage.Controller.TankSpawned += tank => spawns++;
+		GameObject findingPlane = Scene.Make("FindingPlane", false);
+		GameObject ar = Scene.Make("AR", false);
+		Host.Wire(ar.AddComponent<ARSnapshotController>(), "_findinPlaneUI", findingPlane);
+		ar.SetActive(true);
+
+		UnityARAnchorManager.AddPlane(new Vector3(1, 0, 2));
+		Scene.Frames(3);
+
+		Assert.Equal(new Vector3(1, 0, 2), stage.Tank.transform.position);
+		Assert.Equal(SnapshotController.GetInitialTankScale(), stage.Tank.transform.localScale.x);
+		Assert.False(findingPlane.activeSelf);
+		Assert.Equal(1, spawns);
 	}
 }

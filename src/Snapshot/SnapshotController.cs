@@ -44,6 +44,13 @@ namespace Snapshot
 		bool _controllingWithJoystick;
 
 		/// <summary>
+		/// Where LoadStageRoutine spawns the tank: the origin, or where SpawnTank was asked for
+		/// before the tank had loaded.
+		/// </summary>
+		Vector3 _spawnPosition = Vector3.zero;
+		float _spawnScale = 1;
+
+		/// <summary>
 		/// The UI stays hidden until SpawnTank shows it. These handlers are removed again in
 		/// OnDestroy.
 		/// </summary>
@@ -88,7 +95,7 @@ namespace Snapshot
 
 			if (downloadNeeded) 
 			{
-				SpawnTank(Vector3.zero, 1);
+				SpawnTank(_spawnPosition, _spawnScale);
 			}
 		}
 
@@ -99,6 +106,10 @@ namespace Snapshot
 
 		IEnumerator LoadTankTask (TankData.Item tank)
 		{
+			// With no tank equipped there is nothing to load.
+			if (tank == null)
+				yield break;
+
 			bool downloadNeeded = !AssetManager.AreAssetIdsAvailable (tank.PrefabVisual);
 
 			using (AssetManager.BundlesLoadTask tankDownloadTask = AssetManager.LoadBundlesTask (tank.PrefabVisual))
@@ -131,6 +142,14 @@ namespace Snapshot
 
 		public void SpawnTank(Vector3 spawnPosition, float scale)
 		{
+			// Until the tank has loaded, or when it failed to, only where to spawn it is kept.
+			if (!_loadedTankAsset)
+			{
+				_spawnPosition = spawnPosition;
+				_spawnScale = scale;
+				return;
+			}
+
 			// Passing true moves the garage button under the hideable UI, so screenshots hide it
 			// with the rest.
 			_vsshareController.ShowHiddenUI(true);
