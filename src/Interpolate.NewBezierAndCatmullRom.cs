@@ -35,16 +35,15 @@ public partial class Interpolate {
                 if (ease != Ease.Linear) { //Evaluate easing
                     // This is the position along the whole path. With steps = 4, n = 1 and i = 2,
                     // it gives 0.5 + 1 = 1.5.
-                    var curPoint = 1f / steps * (float)i + 1f / steps * (float)n;
+                    var curPoint = 1f / steps * i + 1f / steps * n;
                     var point = 1f - curPoint;
-                    easing = (int)(Interpolate.NewEase(ease)(1f, 0f, point) * (float)steps);
+                    easing = (int)(Interpolate.NewEase(ease)(1f, 0f, point) * steps);
                 }
                 
                 // t never reaches 1. With steps = 4, it takes the values 0, 0.25, 0.5 and 0.75.
-                var t = 1f / steps * (float)i;
-                Vector3 newPos = Vector3.Lerp(Vector3.Lerp(toVector3(nodes[n]), toVector3(nodes[n+1]), easing * t), 
-                                              Vector3.Lerp(toVector3(nodes[n + 1]), toVector3(nodes[n+2]), easing * t), t);
-                yield return newPos;
+                var t = 1f / steps * i;
+                yield return Vector3.Lerp(Vector3.Lerp(toVector3(nodes[n]), toVector3(nodes[n+1]), easing * t), 
+                                          Vector3.Lerp(toVector3(nodes[n + 1]), toVector3(nodes[n+2]), easing * t), t);
             }
         
     }

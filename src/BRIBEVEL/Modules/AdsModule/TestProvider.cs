@@ -9,10 +9,6 @@ namespace BRIBEVEL.Modules.AdsModule
   {
     System.Action crosspromoCallback;
 
-    public TestProviderXp()
-    {
-    }
-
     public override bool Ready
     {
       set

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.Specialized;
 using System.Text;
 using BRIBEVEL.Core;
 using UnityEngine;
@@ -19,11 +18,6 @@ namespace BRIBEVEL.Modules.NotificationsModule
         private string m_userId;
 
         private static string m_url { get { return NotificationsData.Data.PushServerUrl; } }
-
-        public PushNotifications()
-        {
-        }
-
 
         public void RegisterForPushNotification(string userId)
         {
@@ -71,7 +65,7 @@ namespace BRIBEVEL.Modules.NotificationsModule
             var path = "apps/" + NotificationsData.Data.ProjectId + "/users/" + userId + "/notifications";
 
             // Nothing is done with the response.
-            SecureNetworking.Post(m_url, path, AuthUser, AuthPass, bytes, (Action<SecureNetworking.Response>)null, (NameValueCollection)null);
+            SecureNetworking.Post(m_url, path, AuthUser, AuthPass, bytes, null, null);
         }
 
         private static string JsonEscape(string value)
