@@ -1,4 +1,3 @@
-using Gesture;
 using System.Collections;
 using System.Collections.Generic;
 using BattleTanks.Controllers;
@@ -212,8 +211,8 @@ namespace Gesture
                 TouchDrag.Finger finger0 = touchDrag.Fingers[0];
                 TouchDrag.Finger finger1 = touchDrag.Fingers[1];
 
+                bool eitherFingerBeyondMoveThreshold = false;
                 bool bothFingersBeyondMoveThreshold = false;
-                bool oneOfTheFingersIsFixed = false;
 
                 if (_currentGesture != GestureState.None)
                 {
@@ -228,10 +227,8 @@ namespace Gesture
                     bool beyondThreshold0 = _fingerprints[finger0.TrackId].BeyondMoveThreshold(samples, _pixelThreshold) && finger0.Phase == TouchPhase.Moved;
                     bool beyondThreshold1 = _fingerprints[finger1.TrackId].BeyondMoveThreshold(samples, _pixelThreshold) && finger1.Phase == TouchPhase.Moved;
 
-                    // The names are swapped against the logic: the "both" flag is an OR of the two
-                    // fingers and the "fixed" flag is an AND.
-                    bothFingersBeyondMoveThreshold = beyondThreshold0 || beyondThreshold1;
-                    oneOfTheFingersIsFixed = beyondThreshold0 && beyondThreshold1;
+                    eitherFingerBeyondMoveThreshold = beyondThreshold0 || beyondThreshold1;
+                    bothFingersBeyondMoveThreshold = beyondThreshold0 && beyondThreshold1;
                 }
                     
                 switch (_currentGesture)
@@ -283,27 +280,23 @@ namespace Gesture
                         }
 
                     case GestureState.Zooming:
-                        if (oneOfTheFingersIsFixed)
+                        if (bothFingersBeyondMoveThreshold)
                         {
-                            Vector2 posDeltaSum = finger1.InputDelta - finger0.InputDelta;
+                            Vector2 deltaDifference = finger1.InputDelta - finger0.InputDelta;
                             Vector2 fingersDir = finger1.LastPosition - finger0.LastPosition;
 
-                            float dot = Vector2.Dot(posDeltaSum, fingersDir);
+                            float dot = Vector2.Dot(deltaDifference, fingersDir);
 
-                            float zoomFactor;
-                            {
-                                // Scale changes by a fixed rate per second in the direction of the
-                                // pinch; the size of the finger movement does not affect the
-                                // speed.
-                                zoomFactor = tankController.transform.localScale.x + ((dot > 0) ? 1 : -1) * Time.deltaTime * _zoomingSpeed;
-                            }
+                            // Scale changes by a fixed rate per second in the direction of the
+                            // pinch; the size of the finger movement does not affect the speed.
+                            float zoomFactor = tankController.transform.localScale.x + ((dot > 0) ? 1 : -1) * Time.deltaTime * _zoomingSpeed;
 
                             tankController.SetLocalScale(zoomFactor);
                         }
                         break;
 
                     case GestureState.Rotating:
-                        if (bothFingersBeyondMoveThreshold)
+                        if (eitherFingerBeyondMoveThreshold)
                         {
                             #region Find out rotation and zoom changes
 
