@@ -67,15 +67,15 @@ namespace Snapshot
 		{
 		}
 		
-		void OnPlaneAdded (ARPlaneAnchorGameObject arpag)
+		void OnPlaneAdded (ARPlaneAnchorGameObject plane)
 		{
-			_planes.Add(arpag);
+			_planes.Add(plane);
 
 			// The tank spawns only once, at the first plane's position; later planes are only
 			// tracked in _planes.
 			if (_addingFirstPlane)
 			{
-				_snapshotController.SpawnTank(arpag.gameObject.transform.position,
+				_snapshotController.SpawnTank(plane.gameObject.transform.position,
 											   SnapshotController.GetInitialTankScale());
 
 				_addingFirstPlane = false;
@@ -84,9 +84,9 @@ namespace Snapshot
 			}
 		}
 
-		void OnPlaneRemoved (ARPlaneAnchorGameObject arpag)
+		void OnPlaneRemoved (ARPlaneAnchorGameObject plane)
 		{
-			_planes.Remove(arpag);
+			_planes.Remove(plane);
 		}
 	}
 }

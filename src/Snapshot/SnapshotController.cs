@@ -79,7 +79,7 @@ namespace Snapshot
 		IEnumerator LoadStageRoutine ()
 		{
 			// True only when a tank is equipped; the tank is spawned only in that case.
-			var downloadNeeded = App.UserProfile.EquippedTank != null;
+			var tankEquipped = App.UserProfile.EquippedTank != null;
 
 			var loadTankTask = LoadTank (App.UserProfile.EquippedTank);
 
@@ -93,7 +93,7 @@ namespace Snapshot
 			//Go to menus to enable general UI
 			App.GotoMenus(App.MenusScreen.Garage, false);
 
-			if (downloadNeeded) 
+			if (tankEquipped) 
 			{
 				SpawnTank(_spawnPosition, _spawnScale);
 			}

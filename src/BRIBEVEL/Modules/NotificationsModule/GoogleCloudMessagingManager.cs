@@ -39,8 +39,8 @@ namespace BRIBEVEL.Modules.NotificationsModule
 			// Parsing is skipped entirely while nobody is subscribed.
 			if (NotificationReceivedEvent != null)
 			{
-				string messageId = "Bundle[{";
-				int initIndex = bundle.IndexOf(messageId) + messageId.Length;
+				string bundlePrefix = "Bundle[{";
+				int initIndex = bundle.IndexOf(bundlePrefix) + bundlePrefix.Length;
 				int lastIndex = bundle.LastIndexOf("}]");
 				string dataString = bundle.Substring(initIndex, lastIndex - initIndex);
 
