@@ -6,10 +6,10 @@ namespace UnityEngine.XR.iOS
     {
         private static ARHitTestResultType[] s_resultTypes = new ARHitTestResultType[]
         {
-            ARHitTestResultType.ARHitTestResultTypeARHitTestResultTypeExistingPlaneUsingExtent,
+            ARHitTestResultType.ARHitTestResultTypeExistingPlaneUsingExtent,
 
-            ARHitTestResultType.ARHitTestResultTypeARHitTestResultTypeExistingPlane,
-            ARHitTestResultType.ARHitTestResultTypeARHitTestResultTypeExistingPlaneUsingExtent,
+            ARHitTestResultType.ARHitTestResultTypeExistingPlane,
+            ARHitTestResultType.ARHitTestResultTypeExistingPlaneUsingExtent,
         };
 
         /// <summary>
