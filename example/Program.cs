@@ -1,5 +1,5 @@
 // The example host: it plays the engine's part for the game's scripts (the scene, the frame loop,
-// touches, the native callbacks) and prints what each job does.
+// touches, the native callbacks) and prints what each part does.
 using System;
 using System.Collections.Generic;
 using System.Linq;
